@@ -1,0 +1,185 @@
+// Part of the plain stand-in for the game engine (not the engine itself): GameObject, Component,
+// Behaviour and MonoBehaviour, with the engine's lifecycle (see Engine.cs).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool activeFlag = true;
+        /// <summary>False while the loader builds it and for prefabs that Resources holds.</summary>
+        internal bool inScene;
+
+        public string tag = "Untagged";
+
+        internal GameObject(string name)
+        {
+            this.name = name;
+            Attach(new Transform());
+        }
+
+        internal void Attach(Component c)
+        {
+            c.owner = this;
+            components.Add(c);
+        }
+
+        public GameObject gameObject { get { return this; } }
+
+        public Transform transform { get { return (Transform)components[0]; } }
+
+        public bool activeSelf { get { return activeFlag; } }
+
+        public bool activeInHierarchy
+        {
+            get
+            {
+                if (destroyed || !inScene || !activeFlag)
+                {
+                    return false;
+                }
+                Transform p = transform.parent;
+                return p == null || p.gameObject.activeInHierarchy;
+            }
+        }
+
+        public bool GetActive() { return activeFlag; }
+
+        public void SetActive(bool value)
+        {
+            if (activeFlag == value)
+            {
+                return;
+            }
+            Engine.ChangeActivation(this, () => activeFlag = value);
+        }
+
+        /// <summary>On an active object Awake and OnEnable run at once; otherwise at activation.</summary>
+        public T AddComponent<T>() where T : Component
+        {
+            return (T)AddComponent(typeof(T));
+        }
+
+        public Component AddComponent(Type componentType)
+        {
+            Component c = (Component)Activator.CreateInstance(componentType);
+            Attach(c);
+            if (c is MonoBehaviour)
+            {
+                Engine.Refresh((MonoBehaviour)c);
+            }
+            return c;
+        }
+
+        public T GetComponent<T>() where T : Component
+        {
+            return (T)GetComponent(typeof(T));
+        }
+
+        public Component GetComponent(Type type)
+        {
+            foreach (Component c in components)
+            {
+                if (type.IsInstanceOfType(c) && !c.destroyed)
+                {
+                    return c;
+                }
+            }
+            return null;
+        }
+
+        public void SendMessage(string methodName)
+        {
+            Engine.SendMessage(this, methodName, new object[0], true);
+        }
+
+        public void SendMessage(string methodName, object value)
+        {
+            Engine.SendMessage(this, methodName, new object[] { value }, true);
+        }
+
+        /// <summary>The first active object of that name.</summary>
+        public static GameObject Find(string name)
+        {
+            foreach (GameObject go in Engine.objects)
+            {
+                if (go.name == name && go.activeInHierarchy)
+                {
+                    return go;
+                }
+            }
+            return null;
+        }
+    }
+
+    public class Component : Object
+    {
+        internal GameObject owner;
+
+        public GameObject gameObject { get { return owner; } }
+        public Transform transform { get { return owner.transform; } }
+
+        public string tag
+        {
+            get { return owner.tag; }
+            set { owner.tag = value; }
+        }
+
+        internal override string GetName() { return owner.name; }
+        internal override void SetName(string value) { owner.name = value; }
+
+        public T GetComponent<T>() where T : Component
+        {
+            return owner.GetComponent<T>();
+        }
+
+        public Component GetComponent(Type type)
+        {
+            return owner.GetComponent(type);
+        }
+
+        public void SendMessage(string methodName)
+        {
+            owner.SendMessage(methodName);
+        }
+
+        public void SendMessage(string methodName, object value)
+        {
+            owner.SendMessage(methodName, value);
+        }
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool enabledFlag = true;
+
+        public bool enabled
+        {
+            get { return enabledFlag; }
+            set
+            {
+                enabledFlag = value;
+                if (this is MonoBehaviour)
+                {
+                    Engine.Refresh((MonoBehaviour)this);
+                }
+            }
+        }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool awoken;
+        internal bool started;
+        /// <summary>OnEnable has run and OnDisable has not run since.</summary>
+        internal bool live;
+
+        /// <summary>Calls the method of that name after the delay, in the frame's Invoke phase.</summary>
+        public void Invoke(string methodName, float time)
+        {
+            Engine.ScheduleInvoke(this, methodName, time);
+        }
+    }
+}
