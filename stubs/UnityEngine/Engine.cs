@@ -62,6 +62,14 @@ namespace UnityEngine
             PlayerPrefs.Reset();
             Resources.Reset();
             Random.InitState(0);
+            Physics.Reset();
+            GUI.Reset();
+            Screens.focused = string.Empty;
+            Screens.Last = string.Empty;
+            RenderSettings.Reset();
+            QualitySettings.Reset();
+            AudioListener.volume = 1f;
+            pendingKey = KeyCode.None;
         }
 
         /// <summary>Builds the scene file's top-level children as the scene's objects and activates them.</summary>
@@ -105,6 +113,7 @@ namespace UnityEngine
                 fixedTicks -= TicksPerFixedStep;
                 Time.deltaTime = Time.FixedStep;
                 RunPhase("FixedUpdate");
+                Physics.Step(Time.FixedStep);
                 RunStarts();
             }
             Time.deltaTime = Time.FrameLength;
@@ -112,6 +121,7 @@ namespace UnityEngine
             RunPhase("Update");
             RunInvokes();
             RunPhase("LateUpdate");
+            RunGUI();
             RunDestroys();
             Input.EndFrame();
         }
@@ -342,6 +352,30 @@ namespace UnityEngine
                 }
             }
         }
+
+        /// <summary>OnGUI once a frame, with the frame's key press as the event; the screen is recorded.</summary>
+        static void RunGUI()
+        {
+            Event.current = new Event { type = pendingKey == KeyCode.None ? EventType.Repaint : EventType.KeyDown, keyCode = pendingKey };
+            pendingKey = KeyCode.None;
+            Screens.BeginFrame();
+            foreach (MonoBehaviour mb in LiveScripts())
+            {
+                if (mb.started && mb.live)
+                {
+                    GUI.changed = false;
+                    Call(mb, "OnGUI");
+                }
+            }
+            Event.current = new Event();
+            Missed = Screens.EndFrame();
+        }
+
+        /// <summary>The key that the next frame's OnGUI sees as pressed.</summary>
+        internal static KeyCode pendingKey;
+
+        /// <summary>What the last frame's queued GUI input could not reach, or null.</summary>
+        internal static string Missed;
 
         internal static void ScheduleInvoke(MonoBehaviour target, string method, float delay)
         {

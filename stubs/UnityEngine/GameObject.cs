@@ -64,6 +64,14 @@ namespace UnityEngine
 
         public Component AddComponent(Type componentType)
         {
+            if (componentType == typeof(RectTransform))
+            {
+                RectTransform rect = new RectTransform();
+                rect.owner = this;
+                rect.TakeOver(transform);
+                components[0] = rect;
+                return rect;
+            }
             Component c = (Component)Activator.CreateInstance(componentType);
             Attach(c);
             if (c is MonoBehaviour)
@@ -89,6 +97,13 @@ namespace UnityEngine
             }
             return null;
         }
+
+        public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+        public Collider collider { get { return GetComponent<Collider>(); } }
+        public Camera camera { get { return GetComponent<Camera>(); } }
+        public Light light { get { return GetComponent<Light>(); } }
+        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+        public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
         public void SendMessage(string methodName)
         {
@@ -139,6 +154,13 @@ namespace UnityEngine
         {
             return owner.GetComponent(type);
         }
+
+        public Rigidbody rigidbody { get { return owner.rigidbody; } }
+        public Collider collider { get { return owner.collider; } }
+        public Camera camera { get { return owner.camera; } }
+        public Light light { get { return owner.light; } }
+        public AudioSource audio { get { return owner.audio; } }
+        public Renderer renderer { get { return owner.renderer; } }
 
         public void SendMessage(string methodName)
         {

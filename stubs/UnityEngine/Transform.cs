@@ -95,6 +95,24 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Takes the other transform's place: its pose, parent and children.</summary>
+        internal void TakeOver(Transform other)
+        {
+            localPos = other.localPos;
+            localRot = other.localRot;
+            localScl = other.localScl;
+            parentTransform = other.parentTransform;
+            if (parentTransform != null)
+            {
+                parentTransform.children[parentTransform.children.IndexOf(other)] = this;
+            }
+            foreach (Transform child in other.children)
+            {
+                child.parentTransform = this;
+                children.Add(child);
+            }
+        }
+
         static float Divide(float a, float b)
         {
             return b == 0f ? a : a / b;

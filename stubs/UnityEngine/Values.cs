@@ -80,6 +80,8 @@ namespace UnityEngine
         }
 
         public Vector3 extents { get { return size * 0.5f; } }
+
+        public override string ToString() { return "center " + center + " size " + size; }
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
 
