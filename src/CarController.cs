@@ -58,6 +58,7 @@ public class CarController : Photon.MonoBehaviour
     public AudioSource horn;
     public AudioSource wind;
     public AudioSource crash;
+    public AudioSource startup;
 
     public float armor = 1;
     public float engineVolume;

@@ -41,7 +41,7 @@ public class DoorScript : Photon.MonoBehaviour {
 	{
 		string newid = GameManager.CreateID();
 		
-		keyObj = GameManager.SpawnItem(InventoryScript.GetItemInfo("Key", InventoryScript.Category.Tool)); // spawn key item
+		keyObj = GameManager.SpawnItem(InventoryScript.GetItemInfo("Key", 2)); // spawn key item
 		
 		keyObj.GetComponent<KeyScript>().photonView.RPC("SetID", PhotonTargets.AllBuffered, newid); // set key id
 		

@@ -32,13 +32,13 @@ public class GetInCar : Photon.MonoBehaviour {
 	public int seatTaken = -1;
 
 	[HideInInspector]
-	public CarController2 cc;
+	public CarController cc;
 
 	void Start() {
 		seats = camPosSeats.Length;
 		if (vehicleType == VehicleType.car) {
-			vehicleScript = GetComponent<CarController2>();
-			cc = GetComponent<CarController2>();
+			vehicleScript = GetComponent<CarController>();
+			cc = GetComponent<CarController>();
 		}
 		if (vehicleType == VehicleType.helicopter) {
 			vehicleScript = GetComponent<HelicopterController>();
@@ -126,7 +126,7 @@ public class GetInCar : Photon.MonoBehaviour {
 			GetComponent<BoatController>().v = 0;
 		}
 		if (vehicleType == VehicleType.car) {
-			GetComponent<CarController2>().v = 0;
+			GetComponent<CarController>().v = 0;
 		}
 	}
 	

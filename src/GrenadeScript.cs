@@ -121,8 +121,7 @@ public class GrenadeScript : Photon.MonoBehaviour
 
 		if (thrown)
 		{
-			// Sends three arguments, while SyncPos takes four.
-			photonView.RPC("SyncPos", PhotonTargets.Others, transform.position, transform.eulerAngles, rigidbody.velocity);
+			photonView.RPC("SyncPos", PhotonTargets.Others, transform.position, transform.eulerAngles, rigidbody.velocity, rigidbody.isKinematic);
 		}
 
 		if (!aiming)

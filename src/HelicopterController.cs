@@ -339,7 +339,7 @@ public class HelicopterController : Photon.MonoBehaviour {
 			if(col.relativeVelocity.magnitude > 25) {
 				isBroken = true;
 				isRekt = true;
-				PhotonNetwork.Instantiate("Explosion", transform.position, Quaternion.identity, 0);
+				PhotonNetwork.Instantiate("Effects/Explosion", transform.position, Quaternion.identity, 0);
 			}
 			
 			if(GetComponent<GetInCar>().isInCar) {

@@ -11,7 +11,7 @@ public class ItemList : MonoBehaviour {
 		int i = 0;
 		items[i,0] = "Briefcase";
 		items[i,1] = "Briefcase";
-		items[i,2] = "Briefcase";
+		items[i,2] = "Items/Briefcase";
 		items[i,3] = "100";
 		items[i,4] = "60";
 		items[i,5] = "Holds dough/chedder/smackers/cash/money.";

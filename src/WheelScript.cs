@@ -6,7 +6,7 @@ public class WheelScript : MonoBehaviour
     [HideInInspector]
     public WheelCollider wheelCol;
 
-    public CarController2 carScript;
+    public CarController carScript;
 
     float wheelRad;
     float rotThisFrame;

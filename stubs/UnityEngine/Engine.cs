@@ -41,9 +41,16 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit; the host stops.</summary>
         public static bool QuitRequested { get; internal set; }
 
+        /// <summary>Raised by Reset, for plug-ins that keep state of their own.</summary>
+        public static event Action Resetting;
+
         /// <summary>Drops every object and all the engine's state, for a new run.</summary>
         public static void Reset()
         {
+            if (Resetting != null)
+            {
+                Resetting();
+            }
             foreach (GameObject go in objects)
             {
                 go.destroyed = true;
@@ -171,7 +178,7 @@ namespace UnityEngine
 
         static GameObject CopyHierarchy(GameObject source, Dictionary<Object, Object> map)
         {
-            GameObject copy = new GameObject(source.name);
+            GameObject copy = new GameObject(source.name, false);
             copy.tag = source.tag;
             copy.activeFlag = source.activeFlag;
             map[source] = copy;

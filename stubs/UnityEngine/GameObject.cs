@@ -14,9 +14,16 @@ namespace UnityEngine
 
         public string tag = "Untagged";
 
-        internal GameObject(string name)
+        /// <summary>A new active object in the scene.</summary>
+        public GameObject(string name) : this(name, true)
+        {
+            Engine.objects.Add(this);
+        }
+
+        internal GameObject(string name, bool inScene)
         {
             this.name = name;
+            this.inScene = inScene;
             Attach(new Transform());
         }
 
@@ -96,6 +103,33 @@ namespace UnityEngine
                 }
             }
             return null;
+        }
+
+        public T[] GetComponents<T>() where T : Component
+        {
+            List<T> found = new List<T>();
+            foreach (Component c in components)
+            {
+                if (c is T && !c.destroyed)
+                {
+                    found.Add((T)c);
+                }
+            }
+            return found.ToArray();
+        }
+
+        /// <summary>This object's and its children's, down the hierarchy.</summary>
+        public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
+        {
+            List<T> found = new List<T>();
+            foreach (GameObject go in Engine.Subtree(this))
+            {
+                if (includeInactive || go.activeInHierarchy)
+                {
+                    found.AddRange(go.GetComponents<T>());
+                }
+            }
+            return found.ToArray();
         }
 
         public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }

@@ -1,6 +1,7 @@
 // Part of the plain stand-in for the game engine (not the engine itself): the object model.
 // A destroyed object compares equal to null and converts to false, as in the engine.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -64,6 +65,21 @@ namespace UnityEngine
                 return;
             }
             Engine.ScheduleDestroy(obj, t);
+        }
+
+        /// <summary>The components of that type on active objects.</summary>
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            List<Object> found = new List<Object>();
+            foreach (GameObject go in Engine.objects.ToArray())
+            {
+                if (go.activeInHierarchy)
+                {
+                    found.Add(go.GetComponent(type));
+                }
+            }
+            found.RemoveAll(o => ReferenceEquals(o, null));
+            return found.ToArray();
         }
 
         /// <summary>Nothing to do: LoadLevel here records the level and unloads nothing.</summary>
