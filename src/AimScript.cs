@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// On the local player: whether it aims (Fire2 held with an item in hand), whether the held gun is
-/// reloading, and whether a solid collider stands between the camera and the held item.
+/// reloading, and whether a solid collider other than the player's own stands between the camera and
+/// the held item.
 /// </summary>
 public class AimScript : MonoBehaviour
 {
@@ -29,7 +30,7 @@ public class AimScript : MonoBehaviour
 			Vector3 from = GameManager.playerCamera.transform.position;
 			Vector3 to = item.transform.position;
 			RaycastHit hit;
-			gunIsInWall = Physics.Raycast(from, to - from, out hit, Vector3.Distance(from, to));
+			gunIsInWall = Physics.Raycast(from, to - from, out hit, Vector3.Distance(from, to)) && hit.transform != transform;
 		}
 	}
 

@@ -140,6 +140,7 @@ public class GameManager : Photon.MonoBehaviour {
 
 	private void OnJoinedRoom() {
 		if (PhotonNetwork.room == null) return;
+		PhotonNetwork.playerName = playerName;
 		minimapCamera.SetActive(true);
 		hud.SetActive(true);
 		menuHud.SetActive(false);

@@ -1,7 +1,8 @@
 // Part of the plain stand-in for the game engine (not the engine itself): immediate-mode GUI.
 // Controls are recorded in the order drawn as the frame's screen. Input that the text-mode player
 // queues reaches the control it names: a click the button or toggle with that text (its n-th
-// occurrence), typed text the n-th text field, a value the n-th slider.
+// occurrence), typed text the n-th text field, a value the n-th slider. What lies off the screen
+// (an area or control outside it, or of no size) is neither shown nor reachable.
 using System.Collections.Generic;
 using System.Text;
 
@@ -72,17 +73,20 @@ namespace UnityEngine
 
         public static bool Button(Rect position, Texture image)
         {
-            return Screens.Button(image == null ? string.Empty : image.name);
+            return Screens.Shown(position) && Screens.Button(image == null ? string.Empty : image.name);
         }
 
         public static string TextField(Rect position, string text)
         {
-            return Screens.Field(text, null);
+            return Screens.Shown(position) ? Screens.Field(text, null) : text;
         }
 
         public static void Label(Rect position, string text)
         {
-            Screens.Add(text);
+            if (Screens.Shown(position))
+            {
+                Screens.Add(text);
+            }
         }
 
         public static void SetNextControlName(string name)
@@ -113,8 +117,18 @@ namespace UnityEngine
         public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
         public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption(); }
 
-        public static void BeginArea(Rect screenRect) { Screens.Break(); }
-        public static void EndArea() { Screens.Break(); }
+        /// <summary>An area off the screen hides what is drawn in it.</summary>
+        public static void BeginArea(Rect screenRect)
+        {
+            Screens.Break();
+            Screens.areaShown = Screens.OnScreen(screenRect);
+        }
+
+        public static void EndArea()
+        {
+            Screens.Break();
+            Screens.areaShown = true;
+        }
         public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { }
         public static void BeginVertical(string style, params GUILayoutOption[] options) { }
         public static void EndVertical() { }
@@ -131,23 +145,36 @@ namespace UnityEngine
         public static void EndScrollView() { }
         public static void Space(float pixels) { }
 
-        public static void Label(string text, params GUILayoutOption[] options) { Screens.Add(text); }
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { Screens.Add(text); }
+        public static void Label(string text, params GUILayoutOption[] options) { Label(text, null, options); }
 
-        public static bool Button(string text, params GUILayoutOption[] options) { return Screens.Button(text); }
+        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options)
+        {
+            if (Screens.areaShown)
+            {
+                Screens.Add(text);
+            }
+        }
 
-        public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return Screens.Toggle(value, text); }
+        public static bool Button(string text, params GUILayoutOption[] options) { return Screens.areaShown && Screens.Button(text); }
 
-        public static string TextField(string text, params GUILayoutOption[] options) { return Screens.Field(text, null); }
+        public static bool Toggle(bool value, string text, params GUILayoutOption[] options)
+        {
+            return Screens.areaShown ? Screens.Toggle(value, text) : value;
+        }
+
+        public static string TextField(string text, params GUILayoutOption[] options)
+        {
+            return Screens.areaShown ? Screens.Field(text, null) : text;
+        }
 
         public static string PasswordField(string password, char maskChar, params GUILayoutOption[] options)
         {
-            return Screens.Field(password, maskChar);
+            return Screens.areaShown ? Screens.Field(password, maskChar) : password;
         }
 
         public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options)
         {
-            return Screens.Slider(value, leftValue, rightValue);
+            return Screens.areaShown ? Screens.Slider(value, leftValue, rightValue) : value;
         }
     }
 
@@ -172,6 +199,7 @@ namespace UnityEngine
         static Queued slide;
 
         internal static int horizontal;
+        internal static bool areaShown = true;
         internal static string nextControlName;
         internal static string focused = string.Empty;
 
@@ -190,6 +218,18 @@ namespace UnityEngine
             fields = 0;
             sliders = 0;
             horizontal = 0;
+            areaShown = true;
+        }
+
+        /// <summary>Whether a rectangle has a size and lies at least partly on the screen.</summary>
+        internal static bool OnScreen(Rect r)
+        {
+            return r.width > 0f && r.height > 0f && r.x < Screen.width && r.y < Screen.height && r.x + r.width > 0f && r.y + r.height > 0f;
+        }
+
+        internal static bool Shown(Rect r)
+        {
+            return areaShown && OnScreen(r);
         }
 
         /// <summary>Keeps the screen; returns what the queued input could not reach.</summary>

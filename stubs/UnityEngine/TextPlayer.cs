@@ -1,6 +1,7 @@
 // Part of the plain stand-in for the game engine (not the engine itself): the text-mode player.
 // Each line is a command; each command runs one frame unless it says otherwise; "#" starts a
-// comment ("#2" after a click's text picks the second control of that text).
+// comment ("#2" after a click's text picks the second control of that text). "move" puts an object
+// down at rest, as a hand would.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -61,7 +62,7 @@ namespace UnityEngine
                     Engine.Output.WriteLine(Screen());
                     return true;
                 case "inspect":
-                    Inspect(rest);
+                    Inspect(string.Join(" ", words));
                     return true;
                 case "frames":
                     Frames(int.Parse(rest, CultureInfo.InvariantCulture));
@@ -107,6 +108,12 @@ namespace UnityEngine
                     if (moved != null)
                     {
                         moved.transform.position = new Vector3(Number(words[words.Count - 3]), Number(words[words.Count - 2]), Number(words[words.Count - 1]));
+                        Rigidbody body = moved.GetComponent<Rigidbody>();
+                        if (body != null)
+                        {
+                            body.velocity = Vector3.zero;
+                            body.angularVelocity = Vector3.zero;
+                        }
                     }
                     break;
                 case "lookat":
