@@ -27,7 +27,7 @@ public class BusinessScript : Photon.MonoBehaviour
 	public static float airProfit = 0.05f;
 	public static float weaponProfit = 0.1f;
 	public static float foodProfit = 0.25f;
-	public static float itemProfit = 0;
+	public float itemProfit = 0;
 	
 	private ContainerScript safeScript;
 	private DoorScript doorScript;
@@ -269,7 +269,7 @@ public class BusinessScript : Photon.MonoBehaviour
 			priceToSet = -price;
 		}
 
-		if(usingCredit)
+		if(usingCredit && o)
 		{
 			if(GameManager.AddBank(priceToSet, true))
 			{

@@ -124,7 +124,7 @@ public class DaylightCycle : Photon.MonoBehaviour {
         
         if (hour < 0)
         {
-        	hour = Mathf.Abs(hour) - 11;
+        	hour = hour + 12;
         }
         
         if (Mathf.Floor(hour) == 0)

@@ -119,6 +119,21 @@ public abstract class Play
 
     protected static string Log { get { return string.Join("\n", Engine.Logs); } }
 
+    protected static float Dot(Vector3 a, Vector3 b)
+    {
+        return a.x * b.x + a.y * b.y + a.z * b.z;
+    }
+
+    protected static float Dot(Quaternion a, Quaternion b)
+    {
+        return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+    }
+
+    protected static Vector3 Unit(Vector3 v)
+    {
+        return v / v.magnitude;
+    }
+
     protected static GameObject Find(string name)
     {
         foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))

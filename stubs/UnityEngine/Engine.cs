@@ -39,7 +39,7 @@ namespace UnityEngine
         public static readonly List<string> Logs = new List<string>();
 
         /// <summary>Set by Application.Quit; the host stops.</summary>
-        public static bool QuitRequested { get; internal set; }
+        internal static bool QuitRequested;
 
         /// <summary>Raised by Reset, for plug-ins that keep state of their own.</summary>
         public static event Action Resetting;
@@ -556,7 +556,7 @@ namespace UnityEngine
         }
 
         /// <summary>Prints a line to the output and keeps it in Logs.</summary>
-        public static void Print(string line)
+        internal static void Print(string line)
         {
             Logs.Add(line);
             Output.WriteLine(line);

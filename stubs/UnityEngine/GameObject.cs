@@ -37,9 +37,9 @@ namespace UnityEngine
 
         public Transform transform { get { return (Transform)components[0]; } }
 
-        public bool activeSelf { get { return activeFlag; } }
+        internal bool activeSelf { get { return activeFlag; } }
 
-        public bool activeInHierarchy
+        internal bool activeInHierarchy
         {
             get
             {

@@ -133,7 +133,7 @@ namespace UnityEngine
         public bool isTrigger;
 
         /// <summary>The body on this object or the nearest parent.</summary>
-        public Rigidbody attachedRigidbody
+        internal Rigidbody attachedRigidbody
         {
             get
             {
@@ -346,10 +346,10 @@ namespace UnityEngine
 
     public struct ContactPoint
     {
-        public Vector3 point;
-        public Vector3 normal;
+        internal Vector3 point;
+        internal Vector3 normal;
         public Collider thisCollider;
-        public Collider otherCollider;
+        internal Collider otherCollider;
     }
 
     /// <summary>Built by the host and delivered as OnCollisionEnter; there is no contact detection.</summary>

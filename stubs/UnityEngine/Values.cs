@@ -65,7 +65,7 @@ namespace UnityEngine
             this.direction = direction.normalized;
         }
 
-        public Vector3 GetPoint(float distance) { return origin + direction * distance; }
+        internal Vector3 GetPoint(float distance) { return origin + direction * distance; }
     }
 
     public struct Bounds
@@ -85,14 +85,14 @@ namespace UnityEngine
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
 
-        public bool Contains(Vector3 p)
+        internal bool Contains(Vector3 p)
         {
             Vector3 lo = min;
             Vector3 hi = max;
             return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
         }
 
-        public float SqrDistance(Vector3 p)
+        internal float SqrDistance(Vector3 p)
         {
             Vector3 lo = min;
             Vector3 hi = max;
@@ -103,7 +103,7 @@ namespace UnityEngine
         }
 
         /// <summary>Slab test; distance is where the ray enters the box.</summary>
-        public bool IntersectRay(Ray ray, out float distance)
+        internal bool IntersectRay(Ray ray, out float distance)
         {
             float tMin = float.NegativeInfinity;
             float tMax = float.PositiveInfinity;

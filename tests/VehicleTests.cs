@@ -1,0 +1,200 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 27 to 31: entering and leaving vehicles, the car, helicopter, plane and boat; the rules of GetInCar's seats.</summary>
+public class VehicleTests : Play
+{
+    /// <summary>Joins and spawns a car or helicopter at the vehicle kiosk ("Spawn Car", "Spawn Helicopter").</summary>
+    static void KioskSpawn(string button)
+    {
+        Join();
+        Face("Vehicle Kiosk");
+        Press("Use");
+        Do("click " + button, "click Close", "frames 2");
+    }
+
+    /// <summary>Joins as admin, walks to an open spot and spawns the prefab by console 5 units ahead.</summary>
+    static void ConsoleSpawn(string prefab)
+    {
+        Join();
+        BecomeAdmin();
+        Do("move PlayerPrefab(Clone) 0 1 -20", "frames 20", "key BackQuote", "frames 10");
+        Console("/spawn " + prefab + " 0,-1,5 true");
+        Do("key BackQuote");
+    }
+
+    /// <summary>Walks the player to the spot, faces the vehicle and uses it.</summary>
+    static void Board(string vehicle, string x, string y, string z)
+    {
+        Do("move PlayerPrefab(Clone) " + x + " " + y + " " + z);
+        Face(vehicle);
+        Press("Use");
+    }
+
+    [Fact]
+    public void UseEntersTheDriverSeatAndUseAgainExitsBesideTheCar()
+    {
+        KioskSpawn("Spawn Car");
+        Board("Car(Clone)", "10", "1", "-3.5");
+        GetInCar car = Get<GetInCar>("Car(Clone)");
+        Assert.True(car.isInCar);
+        Assert.True(car.isControlling);
+        Assert.Equal(0, car.seatTaken);
+        Assert.Equal(1, car.seatsTaken);
+        Assert.Null(Find("PlayerPrefab(Clone)"));
+
+        Press("Use");
+        Do("frames 2");
+        Assert.False(car.isInCar);
+        Assert.False(car.isBeingControlled);
+        Assert.Equal(0, car.seatsTaken);
+        Assert.Equal(0, car.camPosSeat[0]);
+        Assert.Equal(car.transform.position + new Vector3(0, 2, 4), GameManager.player.transform.position);
+        Assert.True(GameManager.player.GetComponent<PlayerCreated>().isPlayer);
+    }
+
+    [Fact]
+    public void CarDrivesBrakesReversesSteersHonksLightsCrashesBurnsExplodesAndIsUpgradedAndFixed()
+    {
+        KioskSpawn("Spawn Car");
+        DaylightCycle.time = 0;
+        Board("Car(Clone)", "10", "1", "-3.5");
+        CarController car = Get<CarController>("Car(Clone)");
+        Do("axis Vertical 1", "axis Horizontal 1", "press Horn", "frames 5");
+        Assert.Equal(1500, car.wheelRR.motorTorque);
+        Assert.Equal(1500, car.wheelRL.motorTorque);
+        Assert.Equal(0, car.wheelRR.brakeTorque);
+        Assert.Equal(25, car.wheelFR.steerAngle);
+        Assert.Equal(25, car.wheelFL.steerAngle);
+        Assert.True(car.horn.volume > 0.99f);
+        Assert.True(car.frontLights[0].GetActive());
+        Do("axis Vertical -1", "release Horn", "frames 5");
+        Assert.Equal(-1000, car.wheelRR.motorTorque);
+        Assert.True(car.horn.volume < 0.01f);
+        Do("axis Vertical 0", "frames 3");
+        Assert.Equal(0, car.wheelRR.motorTorque);
+        Assert.Equal(10, car.wheelRR.brakeTorque);
+
+        Do("collide Car(Clone) Ground 20");
+        Assert.Equal(80, car.health);
+        Assert.True(car.crash.isPlaying);
+        Do("collide Car(Clone) Ground 100", "frames 10");
+        Assert.True(car.engineFire.isPlaying);
+        Assert.Null(Find("ExplosionDebris(Clone)"));
+        Do("frames 15");
+        Assert.NotNull(Find("ExplosionDebris(Clone)"));
+
+        car.photonView.RPC("SetSpeedUpgrade", PhotonTargets.AllBuffered, 1);
+        Assert.Equal(6000, car.GetSpeedUpgradeCost());
+        car.photonView.RPC("SetSpeedUpgrade", PhotonTargets.AllBuffered, 9);
+        Assert.Equal(2, car.speedUpgrade);
+        car.photonView.RPC("FixCar", PhotonTargets.AllBuffered);
+        Assert.Equal(100, car.health);
+        Assert.False(car.engineFire.isPlaying);
+        Do("axis Vertical 1", "frames 3");
+        Assert.Equal(2600, car.wheelRR.motorTorque);
+    }
+
+    [Fact]
+    public void HelicopterSpoolsUpLiftsLosesBladesAndCrashes()
+    {
+        KioskSpawn("Spawn Helicopter");
+        Board("Heli(Clone)", "25", "1.5", "-6");
+        HelicopterController heli = Get<HelicopterController>("Heli(Clone)");
+        Do("frames 60");
+        Assert.Equal(0.5f, heli.engine.pitch, 2);
+        Assert.Equal(0, heli.rigidbody.velocity.y);
+        Do("frames 70");
+        Assert.True(heli.rigidbody.velocity.y > 0);
+
+        Do("trigger Blade1 Ground", "frames 2");
+        Assert.Equal(3, heli.bladesLeft);
+        Assert.True(heli.isOutOfControl);
+        Assert.True(heli.alarm.isPlaying);
+        Assert.Null(Find("Blade1"));
+
+        Do("collide Heli(Clone) Ground 30", "frames 2");
+        Assert.True(heli.isBroken);
+        Assert.True(heli.isRekt);
+        Assert.Equal(170, heli.health);
+        Assert.NotNull(Find("ExplosionDebris(Clone)"));
+        Assert.NotNull(Find("FireMediumBurnout(Clone)"));
+    }
+
+    [Fact]
+    public void PlaneStartsUpThrustsLiftsBrakesAndCrashes()
+    {
+        ConsoleSpawn("Vehicles/Plane");
+        Board("Plane(Clone)", "0", "1", "-20");
+        PlaneController plane = Get<PlaneController>("Plane(Clone)");
+        Rigidbody body = plane.rigidbody;
+        Assert.True(Get<GetInCar>("Plane(Clone)").isControlling);
+        Do("axis Vertical 1", "frames 30");
+        Assert.True(plane.engine.enabled);
+        Assert.Equal(0, body.velocity.z);
+        Assert.True(body.velocity.y < 0);
+        Assert.Equal(15, plane.wheelRR.brakeTorque);
+        Do("frames 50");
+        Assert.True(body.velocity.z > 0);
+        Assert.Equal(0, plane.wheelRR.brakeTorque);
+
+        Do("frames 300");
+        Assert.True(body.velocity.z > 80);
+        float sinking = body.velocity.y;
+        Do("frames 60");
+        Assert.True(body.velocity.y > sinking);
+
+        Do("axis Vertical -1", "frames 2");
+        Assert.Equal(40, plane.wheelRR.brakeTorque);
+        Do("collide Plane(Clone) Ground 30", "frames 2");
+        Assert.True(plane.isBroken);
+        Assert.True(plane.isRekt);
+        Assert.Equal(70, plane.health);
+        Assert.NotNull(Find("ExplosionDebris(Clone)"));
+    }
+
+    [Fact]
+    public void BoatIsPushedAlongItsHeadingTurnsAndFloatsUp()
+    {
+        ConsoleSpawn("Boat");
+        Board("Boat(Clone)", "0", "1", "-20");
+        GameObject boat = Find("Boat(Clone)");
+        Do("axis Vertical 1", "frames 30");
+        Assert.True(boat.rigidbody.velocity.z > 2);
+        Assert.Equal(0, boat.rigidbody.velocity.x);
+        Do("axis Vertical 0", "axis Horizontal 1", "frames 30");
+        Assert.InRange(boat.transform.eulerAngles.y, 10, 20);
+
+        Do("move Boat(Clone) 0 -9 120", "frames 10");
+        Assert.True(boat.rigidbody.velocity.y > 0);
+    }
+
+    [Fact]
+    public void SeatsTakeNoOneWhenFullIgnoreSeatsOutOfRangeAndAreFreedOnRelease()
+    {
+        KioskSpawn("Spawn Car");
+        GetInCar car = Get<GetInCar>("Car(Clone)");
+        car.photonView.RPC("TakeSeat", PhotonTargets.AllBuffered, 1, 0, 1);
+        car.photonView.RPC("TakeSeat", PhotonTargets.AllBuffered, 1, 1, 1);
+        car.photonView.RPC("TakeSeat", PhotonTargets.AllBuffered, 1, 1, 1);
+        Assert.Equal(2, car.seatsTaken);
+        Board("Car(Clone)", "10", "1", "-3.5");
+        Assert.False(car.isInCar);
+        Assert.NotNull(Find("PlayerPrefab(Clone)"));
+
+        car.photonView.RPC("TakeSeat", PhotonTargets.AllBuffered, 1, 2, 1);
+        car.photonView.RPC("TakeSeat", PhotonTargets.AllBuffered, -1, -1, 0);
+        Assert.Equal(2, car.seatsTaken);
+        Assert.DoesNotContain("(in GetInCar.TakeSeat)", Log);
+
+        car.photonView.RPC("TakeSeat", PhotonTargets.AllBuffered, -1, 1, 0);
+        Assert.Equal(1, car.seatsTaken);
+        Assert.False(car.seatModel[1].GetActive());
+        Press("Use");
+        Assert.True(car.isInCar);
+        Assert.Equal(1, car.seatTaken);
+        Assert.False(car.isControlling);
+        Assert.True(car.seatModel[0].GetActive());
+        Assert.False(car.seatModel[1].GetActive());
+    }
+}
