@@ -15,16 +15,9 @@ public class TypedLobby
     public static readonly TypedLobby Default = new TypedLobby();
 }
 
+/// <summary>The room this client is in; the scripts only ask whether there is one.</summary>
 public class Room
 {
-    public string name;
-    public int maxPlayers;
-
-    public Room(string name, int maxPlayers)
-    {
-        this.name = name;
-        this.maxPlayers = maxPlayers;
-    }
 }
 
 public static class PhotonNetwork
@@ -116,12 +109,12 @@ public static class PhotonNetwork
 
     public static bool JoinOrCreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
     {
-        return Queue(() => Enter(roomName, roomOptions));
+        return Queue(Enter);
     }
 
     public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
     {
-        return Queue(() => Enter(roomName, roomOptions));
+        return Queue(Enter);
     }
 
     /// <summary>A room exists while someone is in it: here, only while this client is.</summary>
@@ -145,9 +138,9 @@ public static class PhotonNetwork
         return true;
     }
 
-    static void Enter(string roomName, RoomOptions options)
+    static void Enter()
     {
-        current = new Room(roomName, options == null ? 0 : options.maxPlayers);
+        current = new Room();
         Engine.Broadcast("OnJoinedRoom");
     }
 

@@ -17,12 +17,10 @@ namespace Photon
 public class PhotonMessageInfo
 {
     public PhotonPlayer sender;
-    public PhotonView photonView;
 
-    public PhotonMessageInfo(PhotonPlayer sender, PhotonView photonView)
+    public PhotonMessageInfo(PhotonPlayer sender)
     {
         this.sender = sender;
-        this.photonView = photonView;
     }
 }
 
@@ -122,7 +120,7 @@ public class PhotonView : Photon.MonoBehaviour
             {
                 args = new object[parameters.Length + 1];
                 parameters.CopyTo(args, 0);
-                args[parameters.Length] = new PhotonMessageInfo(PhotonNetwork.player, this);
+                args[parameters.Length] = new PhotonMessageInfo(PhotonNetwork.player);
             }
             Engine.Invoke(call.Key, call.Value, args);
         }
@@ -182,7 +180,7 @@ public class PhotonView : Photon.MonoBehaviour
             MethodInfo m = view.observed.GetType().GetMethod("OnPhotonSerializeView", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (m != null)
             {
-                Engine.Invoke(view.observed, m, new object[] { stream, new PhotonMessageInfo(PhotonNetwork.player, view) });
+                Engine.Invoke(view.observed, m, new object[] { stream, new PhotonMessageInfo(PhotonNetwork.player) });
             }
         }
     }
