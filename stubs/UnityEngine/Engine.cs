@@ -391,18 +391,21 @@ namespace UnityEngine
 
         static void RunInvokes()
         {
-            foreach (Pending p in invokes.ToArray())
+            foreach (Pending p in TakeDue(invokes))
             {
-                if (p.due > now + 1e-9)
-                {
-                    continue;
-                }
-                invokes.Remove(p);
                 if (!p.target.destroyed)
                 {
                     Call(p.target, p.method);
                 }
             }
+        }
+
+        /// <summary>Removes and returns the entries whose time has come.</summary>
+        static List<Pending> TakeDue(List<Pending> list)
+        {
+            List<Pending> due = list.FindAll(p => p.due <= now + 1e-9);
+            list.RemoveAll(due.Contains);
+            return due;
         }
 
         internal static void ScheduleDestroy(Object victim, float delay)
@@ -412,13 +415,8 @@ namespace UnityEngine
 
         static void RunDestroys()
         {
-            foreach (Pending p in destroys.ToArray())
+            foreach (Pending p in TakeDue(destroys))
             {
-                if (p.due > now + 1e-9)
-                {
-                    continue;
-                }
-                destroys.Remove(p);
                 if (!p.victim.destroyed)
                 {
                     DestroyNow(p.victim);
