@@ -24,6 +24,7 @@ public class ButtonScript : Photon.MonoBehaviour {
 		playerObj.SetActive(false);
 		cameraObj.SetActive(true);
 		Screen.lockCursor = false;
+		GameManager.OverrideGUI();
 
 		GUILayout.BeginArea(new Rect(Screen.width / 2, Screen.height / 2, 300, 300));
 		if(GUILayout.Button("Spawn Car") && (GameManager.carNum < GameManager.carLimit))

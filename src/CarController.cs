@@ -295,6 +295,7 @@ public class CarController : Photon.MonoBehaviour
 				else 
 				{
 
+					vSet = 0;
 					SetBrake (brakeForce);
 
 					foreach (GameObject l in brakeLights) 

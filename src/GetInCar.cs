@@ -95,7 +95,7 @@ public class GetInCar : Photon.MonoBehaviour {
 				}
 				CameraScript.moveSpeed = CameraScript.carCamMoveSpeed;
 				CameraScript.rotSpeed = CameraScript.carCamRotSpeed;
-				cc.startup.Play();
+				if (cc != null) cc.startup.Play();
 			}
 		}
 	}
@@ -118,6 +118,7 @@ public class GetInCar : Photon.MonoBehaviour {
 		isInCar = false;
 		CameraScript.ResetOffsets();
 		CameraScript.SetCameraParent(null);
+		CameraScript.SetCameraFollowObj(GameManager.player);
 		// Buffered so players who join later see the seat as free. -1 undoes the seat count added
 		// on entry.
 		photonView.RPC("TakeSeat", PhotonTargets.AllBuffered, -1, seatTaken, 0);

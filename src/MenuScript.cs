@@ -715,7 +715,7 @@ public class MenuScript : Photon.MonoBehaviour
             }
 
             UseItem item = PhotonNetwork.Instantiate(name, GameManager.playerCamera.transform.position, GameManager.playerCamera.transform.rotation, 0).GetComponent<UseItem>();
-            item.Grab();
+            if (item != null) item.Grab();
 
             if (resumeOnSpawn)
             {

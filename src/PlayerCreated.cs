@@ -129,8 +129,8 @@ public class PlayerCreated : Photon.MonoBehaviour
 	}
 
 	/// <summary>
-	/// The local player loses health unless invincible, and starts bleeding; other copies only
-	/// keep count.
+	/// The local player loses health unless invincible, and starts bleeding when the damage is above
+	/// 0; other copies only keep count.
 	/// </summary>
 	[RPC]
 	public void DoDamage(float damage)
@@ -144,7 +144,10 @@ public class PlayerCreated : Photon.MonoBehaviour
 		if (!MenuScript.isInvincible)
 		{
 			GameManager.playerHealth -= damage;
-			GameManager.playerBleeding = true;
+			if (damage > 0)
+			{
+				GameManager.playerBleeding = true;
+			}
 		}
 		health = GameManager.playerHealth;
 		if (health <= 0 && !GameManager.isDead)

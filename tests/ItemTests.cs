@@ -61,6 +61,7 @@ public class ItemTests : Play
         Press("Drop");
         Assert.Null(Held);
         Assert.False(pistol.rigidbody.isKinematic);
+        Assert.True(pistol.rigidbody.velocity.magnitude < 0.01f);
         Face("Pistol(Clone)");
         Press("Use");
         Assert.Same(pistol.gameObject, Held);
@@ -69,6 +70,7 @@ public class ItemTests : Play
         Vector3 before = pistol.transform.position; // the camera, and the held pistol with it, is still catching up
         Do("press Drop");
         Assert.True(Vector3.Distance((pistol.transform.position - before) * 30f, pistol.rigidbody.velocity) < 0.001f);
+        Assert.True(pistol.rigidbody.velocity.x > 1f);
     }
 
     [Fact]

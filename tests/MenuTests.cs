@@ -36,6 +36,10 @@ public class MenuTests : Play
         Assert.NotNull(GameManager.player);
         Assert.True(Find("HUD").GetActive());
         Assert.Contains("(Health) Health: 100", Screen);
+
+        Do("press Pause", "release Pause", "click Quit", "frames 1", "click Create private server...", "field 1 Test", "click Create \"Test\"", "frames 30");
+        Assert.True(PhotonNetwork.inRoom);
+        Assert.NotNull(GameManager.player);
     }
 
     [Fact]
@@ -97,6 +101,8 @@ public class MenuTests : Play
         BecomeAdmin();
         Spawn("Spawn heli");
         Assert.NotNull(Find("HueyLewis(Clone)"));
+        Assert.DoesNotContain("(in MenuScript.OnGUI)", Log);
+        Assert.True(UnityEngine.Screen.lockCursor);
     }
 
     [Fact]

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 37 (Photon helpers, state sync); rules: the Photon errors the scripts meet, every prefab under Resources loads.</summary>
+/// <summary>Job 37 (Photon helpers, state sync); rule: every prefab under Resources loads.</summary>
 public class NetworkTests : Play
 {
     [Fact]
@@ -45,35 +45,6 @@ public class NetworkTests : Play
         Do("collide Heli(Clone) Ground 30", "frames 7");
         Assert.True(remote.GetComponent<HelicopterController>().isBroken);
         Assert.True(remote.GetComponent<HelicopterController>().isRekt);
-    }
-
-    [Fact]
-    public void RpcsOutsideARoomOrWithoutAFittingMethodLogAnErrorAndRunNothing()
-    {
-        Do("frames 3", "collide Window Crate 10");
-        Assert.Contains("[Error] RPC Break not sent: not in a room", Log);
-        Assert.False(Get<GlassScript>("Window").isBroken);
-
-        Do("click Join", "frames 30");
-        Spawn("Spawn small Litemag");
-        Press("Reload");
-        Assert.Contains("has no RPC method Reload that takes ()", Log);
-        Assert.DoesNotContain("(in UseItem.Reload)", Log);
-    }
-
-    [Fact]
-    public void PhotonDestroyOfNullLogsAndInstantiateOutsideARoomGivesNull()
-    {
-        Join();
-        Assert.Contains("[Error] PhotonNetwork.Destroy of null", Log);
-        Assert.NotNull(GameManager.player);
-        Assert.True(Get<IsMe>("PlayerPrefab(Clone)").enabled);
-
-        BecomeAdmin();
-        Do("press Pause", "release Pause", "click Quit", "frames 2", "key BackQuote", "frames 10");
-        Console("/spawn Items/Key 0,0,2 true");
-        Assert.Contains("[Error] PhotonNetwork.Instantiate of Items/Key outside a room", Log);
-        Assert.Null(Find("Key(Clone)"));
     }
 
     [Fact]

@@ -206,6 +206,7 @@ public class ShopTests : Play
         Face("Vehicle Kiosk");
         Do("press Use", "release Use", "frames 2");
         Assert.Null(Find(Player));
+        Assert.DoesNotContain("[Resume]", Screen);
         Do("click Spawn Car", "click Spawn Car", "click Spawn Helicopter", "frames 2");
         Assert.Equal(new Vector3(10, 0, 0), Find("Car(Clone)").transform.position);
         Assert.Equal(new Vector3(25, 0, 0), Find("Heli(Clone)").transform.position);

@@ -42,6 +42,7 @@ public class VehicleTests : Play
         Assert.Equal(0, car.seatTaken);
         Assert.Equal(1, car.seatsTaken);
         Assert.Null(Find("PlayerPrefab(Clone)"));
+        Assert.True(Get<CarController>("Car(Clone)").startup.isPlaying);
 
         Press("Use");
         Do("frames 2");
@@ -51,6 +52,9 @@ public class VehicleTests : Play
         Assert.Equal(0, car.camPosSeat[0]);
         Assert.Equal(car.transform.position + new Vector3(0, 2, 4), GameManager.player.transform.position);
         Assert.True(GameManager.player.GetComponent<PlayerCreated>().isPlayer);
+        Face("Car(Clone)");
+        Press("Use");
+        Assert.True(car.isInCar);
     }
 
     [Fact]
@@ -68,7 +72,12 @@ public class VehicleTests : Play
         Assert.Equal(25, car.wheelFL.steerAngle);
         Assert.True(car.horn.volume > 0.99f);
         Assert.True(car.frontLights[0].GetActive());
-        Do("axis Vertical -1", "release Horn", "frames 5");
+        car.rigidbody.velocity = car.transform.forward * 5;
+        Do("axis Vertical -1", "frames 1");
+        Assert.Equal(0, car.wheelRR.motorTorque);
+        Assert.Equal(50, car.wheelRR.brakeTorque);
+        car.rigidbody.velocity = Vector3.zero;
+        Do("release Horn", "frames 5");
         Assert.Equal(-1000, car.wheelRR.motorTorque);
         Assert.True(car.horn.volume < 0.01f);
         Do("axis Vertical 0", "frames 3");
@@ -101,6 +110,7 @@ public class VehicleTests : Play
         KioskSpawn("Spawn Helicopter");
         Board("Heli(Clone)", "25", "1.5", "-6");
         HelicopterController heli = Get<HelicopterController>("Heli(Clone)");
+        Assert.DoesNotContain("(in GetInCar.Enter)", Log);
         Do("frames 60");
         Assert.Equal(0.5f, heli.engine.pitch, 2);
         Assert.Equal(0, heli.rigidbody.velocity.y);
@@ -167,6 +177,7 @@ public class VehicleTests : Play
 
         Do("move Boat(Clone) 0 -9 120", "frames 10");
         Assert.True(boat.rigidbody.velocity.y > 0);
+        Assert.True(Find("Buoy").transform.position.y > -7f);
     }
 
     [Fact]

@@ -113,6 +113,11 @@ public class WorldTests : Play
         Assert.False(Get<Image>("Crosshair").enabled);
         Face("Crate");
         Assert.True(Get<Image>("Crosshair").enabled);
+        BecomeAdmin();
+        Spawn("Spawn HE grenade");
+        Do("press Fire1", "release Fire1", "move grenadeHE(Clone) 0 1 -20.2", "frames 320"); // reaches the player's body, not its centre
+        Assert.Equal(100f, GameManager.playerHealth);
+        Assert.False(GameManager.playerBleeding);
 
         GameManager.playerHealth = 60;
         Do("frames 120");

@@ -63,11 +63,6 @@ public class PhotonView : Photon.MonoBehaviour
         get { return ownerId == PhotonNetwork.player.ID || (ownerId == 0 && PhotonNetwork.isMasterClient); }
     }
 
-    public PhotonPlayer owner
-    {
-        get { return isMine ? PhotonNetwork.player : null; }
-    }
-
     void Awake()
     {
         if (viewID == 0)

@@ -26,12 +26,6 @@ namespace UnityEngine
 
     public class GUIStyle
     {
-        public string name;
-
-        public GUIStyle(string name)
-        {
-            this.name = name;
-        }
     }
 
     public class GUISettings
@@ -42,13 +36,13 @@ namespace UnityEngine
     /// <summary>A blank skin: every style is a plain style of that name.</summary>
     public class GUISkin : Object
     {
-        public GUIStyle box = new GUIStyle("box");
-        public GUIStyle button = new GUIStyle("button");
+        public GUIStyle box = new GUIStyle();
+        public GUIStyle button = new GUIStyle();
         public GUISettings settings = new GUISettings();
 
         public GUIStyle GetStyle(string styleName)
         {
-            return new GUIStyle(styleName);
+            return new GUIStyle();
         }
     }
 

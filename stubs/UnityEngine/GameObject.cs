@@ -173,7 +173,6 @@ namespace UnityEngine
         public string tag
         {
             get { return owner.tag; }
-            set { owner.tag = value; }
         }
 
         internal override string GetName() { return owner.name; }
@@ -192,19 +191,8 @@ namespace UnityEngine
         public Rigidbody rigidbody { get { return owner.rigidbody; } }
         public Collider collider { get { return owner.collider; } }
         public Camera camera { get { return owner.camera; } }
-        public Light light { get { return owner.light; } }
         public AudioSource audio { get { return owner.audio; } }
         public Renderer renderer { get { return owner.renderer; } }
-
-        public void SendMessage(string methodName)
-        {
-            owner.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            owner.SendMessage(methodName, value);
-        }
     }
 
     public class Behaviour : Component

@@ -214,22 +214,6 @@ namespace UnityEngine
         public override Bounds bounds { get { return BoxBounds(center, size); } }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-
-        public override Bounds bounds
-        {
-            get
-            {
-                Vector3 s = transform.lossyScale;
-                float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
-                return new Bounds(transform.TransformPoint(center), new Vector3(r, r, r) * 2f);
-            }
-        }
-    }
-
     public class MeshCollider : Collider
     {
         public bool convex;
@@ -239,7 +223,6 @@ namespace UnityEngine
     {
         public Vector3 point;
         public Vector3 normal;
-        public Collider collider;
     }
 
     /// <summary>Keeps torques, steer angle and radius; the ground is a collider in reach straight below.</summary>
@@ -281,7 +264,6 @@ namespace UnityEngine
             }
             hit.point = ground.point;
             hit.normal = ground.normal;
-            hit.collider = ground.collider;
             return true;
         }
     }

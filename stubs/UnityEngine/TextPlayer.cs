@@ -130,7 +130,7 @@ namespace UnityEngine
                 case "trigger":
                     GameObject entered = Find(words[0]);
                     GameObject other = Find(words[1]);
-                    if (entered != null && other != null)
+                    if (entered != null && other != null && entered.activeInHierarchy)
                     {
                         Engine.SendMessage(entered, "OnTriggerEnter", new object[] { other.GetComponent<Collider>() }, false);
                     }

@@ -27,7 +27,6 @@ namespace UnityEngine
         public Vector3 localScale
         {
             get { return localScl; }
-            set { localScl = value; }
         }
 
         public Vector3 localEulerAngles
