@@ -33,7 +33,7 @@ namespace UnityEngine
         public float cursorFlashSpeed;
     }
 
-    /// <summary>A blank skin: every style is a plain style of that name.</summary>
+    /// <summary>A blank skin: every style is a plain style.</summary>
     public class GUISkin : Object
     {
         public GUIStyle box = new GUIStyle();
