@@ -20,6 +20,7 @@ public class Buoyancy : MonoBehaviour
 	public static float waterLevel = -7.5f;
 	public static float timeSpeed = 0.25f;
 	public static float time = 0;
+	private static int timeFrame = -1;
 	
 	// Use this for initialization
 	void Start()
@@ -115,7 +116,7 @@ public class Buoyancy : MonoBehaviour
 
 			// If there are no inner points found, add the collider's center
 			if (points.Count == 0)
-				points.Add(bounds.center);
+				points.Add(transform.InverseTransformPoint(bounds.center));
 
 			// Restore original state of collider
 			mc.convex = originalConvexState;
@@ -246,7 +247,12 @@ public class Buoyancy : MonoBehaviour
 
 	private void Update()
 	{
-		time += Time.deltaTime * timeSpeed;
+		// The waves' time is shared, so it advances once a frame however many objects float.
+		if (timeFrame != Time.frameCount)
+		{
+			timeFrame = Time.frameCount;
+			time += Time.deltaTime * timeSpeed;
+		}
 	}
 
 	void OnDrawGizmos()

@@ -38,6 +38,7 @@ public class C4Script : Photon.MonoBehaviour
 	{
 		if(timing && !beep.isPlaying)
 		{
+				timing = false;
 				Instantiate(explosion, transform.position, Quaternion.identity);
 				PhotonNetwork.Destroy(gameObject);
 		}

@@ -537,9 +537,11 @@ public class CarController : Photon.MonoBehaviour
                 if (col.relativeVelocity.magnitude > crashResistance && col.transform.tag != "Player" && col.transform.tag != "Item")
                 {
                     crash.Play();
-                    pv.RPC("DoDamage", PhotonTargets.AllBuffered,col.relativeVelocity.magnitude * armor);
                     if(pv.isMine)
+                    {
+                        pv.RPC("DoDamage", PhotonTargets.AllBuffered,col.relativeVelocity.magnitude * armor);
                         pv.RPC("UpdateHealth", PhotonTargets.AllBuffered);
+                    }
                 }
 
                 if (GetComponent<GetInCar>().isInCar)
@@ -548,6 +550,7 @@ public class CarController : Photon.MonoBehaviour
 
                     CameraScript.SetCameraLerpRotationOffset(transform.right * -Mathf.Min(col.relativeVelocity.magnitude * 4, 90));
                 }
+                break;
             }
 		}
 	}
@@ -637,6 +640,10 @@ public class CarController : Photon.MonoBehaviour
         GetComponent<MeshFilter>().mesh = carMesh;
         health = maxHealth;
         hasBurstIntoFlames = false;
+        engineIsSmoking = false;
+        explosionTiming = false;
+        hasExploded = false;
+        explosionTimer = 0;
         engineSmoke.Stop();
         StopFlames();
     }

@@ -292,11 +292,13 @@ public class HelicopterController : Photon.MonoBehaviour {
 		}
 		
 		
-		// hasRekt ensures the explosion and fire are spawned only once.
+		// hasRekt ensures the explosion and fire are spawned only once, by the owner for everyone.
 		if(isRekt && !hasRekt) {
-			PhotonNetwork.Instantiate("Effects/Explosion", transform.position, Quaternion.identity, 0);
-			GameObject fire = PhotonNetwork.Instantiate("Effects/FireMediumBurnout", transform.localPosition, Quaternion.identity,0);
-			fire.gameObject.transform.parent = transform;
+			if(pv.isMine) {
+				PhotonNetwork.Instantiate("Effects/Explosion", transform.position, Quaternion.identity, 0);
+				GameObject fire = PhotonNetwork.Instantiate("Effects/FireMediumBurnout", transform.localPosition, Quaternion.identity,0);
+				fire.gameObject.transform.parent = transform;
+			}
 			hasRekt = true;
 			engine.enabled = false;
 			radio.enabled = false;
@@ -339,7 +341,8 @@ public class HelicopterController : Photon.MonoBehaviour {
 			if(col.relativeVelocity.magnitude > 25) {
 				isBroken = true;
 				isRekt = true;
-				PhotonNetwork.Instantiate("Effects/Explosion", transform.position, Quaternion.identity, 0);
+				if(pv.isMine)
+					PhotonNetwork.Instantiate("Effects/Explosion", transform.position, Quaternion.identity, 0);
 			}
 			
 			if(GetComponent<GetInCar>().isInCar) {

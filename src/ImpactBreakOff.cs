@@ -21,9 +21,10 @@ public class ImpactBreakOff : Photon.MonoBehaviour {
 	}
 	
 	void OnTriggerEnter() {
-		// AllBuffered replays the destruction for players who join later, so they see the same
-		// number of blades as everyone else.
-		pv.RPC("DestroyObject", PhotonTargets.AllBuffered);
+		// Only the owner sends it, so each blade is lost once. AllBuffered replays the destruction
+		// for players who join later, so they see the same number of blades as everyone else.
+		if(pv.isMine)
+			pv.RPC("DestroyObject", PhotonTargets.AllBuffered);
 	}
 	
 	void OnCollisionEnter(Collision col) {

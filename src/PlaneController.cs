@@ -116,8 +116,9 @@ public class PlaneController : MonoBehaviour
 		if (GetComponent<GetInCar>().isControlling)
 		{
 			// Input is sent to all peers, the sender included, so the local copy also gets its v
-			// and h only through ControllerRPC and never reads the axes directly.
-			pv.RPC("ControllerRPC", PhotonTargets.All, Input.GetAxis("Vertical"), Input.GetAxis("Horizontal"), Input.GetAxis("Mouse X"), Input.GetAxis("Mouse Y"));
+			// and h only through ControllerRPC and never reads the axes directly. No mouse movement
+			// is sent while the pilot's cursor is unlocked.
+			pv.RPC("ControllerRPC", PhotonTargets.All, Input.GetAxis("Vertical"), Input.GetAxis("Horizontal"), Screen.lockCursor ? Input.GetAxis("Mouse X") : 0f, Screen.lockCursor ? Input.GetAxis("Mouse Y") : 0f);
 		}
 
 		xVel = transform.InverseTransformDirection(GetComponent<Rigidbody>().velocity).x;
@@ -181,9 +182,9 @@ public class PlaneController : MonoBehaviour
 				mouseYAmount = Mathf.Clamp(mouseYAmount, -1000000, 1000000);
 
 				GetComponent<Rigidbody>().AddForce(transform.forward * currentSpeed);
-				// Pitch and roll from the mouse only apply while the cursor is locked, which keeps
-				// menu clicks from steering.
-				if (Screen.lockCursor)
+				// The pilot's copy applies this torque only while the pilot's cursor is locked, which
+				// keeps menu clicks from steering; the other copies follow what the pilot sends.
+				if (Screen.lockCursor || !GetComponent<GetInCar>().isControlling)
 				{
 					GetComponent<Rigidbody>().AddRelativeTorque(-mouseYAmount, currentTorque, mouseXAmount);
 				}
@@ -378,7 +379,8 @@ public class PlaneController : MonoBehaviour
 				{
 					isBroken = true;
 					isRekt = true;
-					PhotonNetwork.Instantiate("Effects/Explosion", transform.position, Quaternion.identity, 0);
+					if (pv.isMine)
+						PhotonNetwork.Instantiate("Effects/Explosion", transform.position, Quaternion.identity, 0);
 				}
 
 				if (GetComponent<GetInCar>().isInCar)
@@ -387,6 +389,7 @@ public class PlaneController : MonoBehaviour
 					CameraScript.SetCameraLerpRotationOffset(transform.right * -Mathf.Min(col.relativeVelocity.magnitude * 4, 270));
 				}
 				Debug.Log(col.relativeVelocity.magnitude);
+				break;
 			}
 		}
 	}

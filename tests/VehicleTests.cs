@@ -31,6 +31,18 @@ public class VehicleTests : Play
         Press("Use");
     }
 
+    /// <summary>One collision with the ground that touches the vehicle's body at two points.</summary>
+    static void CollideAtTwoPoints(Component vehicle, float speed)
+    {
+        ContactPoint contact = new ContactPoint { thisCollider = vehicle.collider };
+        vehicle.gameObject.SendMessage("OnCollisionEnter", new Collision(Find("Ground").collider, Vector3.up * speed, new ContactPoint[] { contact, contact }));
+    }
+
+    static int Count(string name)
+    {
+        return System.Array.FindAll(UnityEngine.Object.FindObjectsOfType(typeof(Transform)), t => t.name == name).Length;
+    }
+
     [Fact]
     public void UseEntersTheDriverSeatAndUseAgainExitsBesideTheCar()
     {
@@ -87,6 +99,13 @@ public class VehicleTests : Play
         Do("collide Car(Clone) Ground 20");
         Assert.Equal(80, car.health);
         Assert.True(car.crash.isPlaying);
+        CollideAtTwoPoints(car, 10);
+        Assert.Equal(70, car.health);
+        // On a player's copy that is not the car's owner, the owner's damage is awaited.
+        car.photonView.ownerId = 2;
+        Do("collide Car(Clone) Ground 20");
+        Assert.Equal(70, car.health);
+        car.photonView.ownerId = 1;
         Do("collide Car(Clone) Ground 100", "frames 10");
         Assert.True(car.engineFire.isPlaying);
         Assert.Null(Find("ExplosionDebris(Clone)"));
@@ -102,6 +121,12 @@ public class VehicleTests : Play
         Assert.False(car.engineFire.isPlaying);
         Do("axis Vertical 1", "frames 3");
         Assert.Equal(2600, car.wheelRR.motorTorque);
+        // A fixed car smokes and explodes again.
+        Do("collide Car(Clone) Ground 75");
+        Assert.True(car.engineSmoke.isPlaying);
+        int debris = Count("ExplosionDebris(Clone)");
+        Do("collide Car(Clone) Ground 30", "frames 25");
+        Assert.True(Count("ExplosionDebris(Clone)") > debris);
     }
 
     [Fact]
@@ -122,6 +147,9 @@ public class VehicleTests : Play
         Assert.True(heli.isOutOfControl);
         Assert.True(heli.alarm.isPlaying);
         Assert.Null(Find("Blade1"));
+        Get<PhotonView>("Blade2").ownerId = 2;
+        Do("trigger Blade2 Ground");
+        Assert.Equal(3, heli.bladesLeft);
 
         Do("collide Heli(Clone) Ground 30", "frames 2");
         Assert.True(heli.isBroken);
@@ -129,6 +157,15 @@ public class VehicleTests : Play
         Assert.Equal(170, heli.health);
         Assert.NotNull(Find("ExplosionDebris(Clone)"));
         Assert.NotNull(Find("FireMediumBurnout(Clone)"));
+
+        // A copy that is not the owner's spawns no wreck effects of its own.
+        int debris = Count("ExplosionDebris(Clone)");
+        heli.photonView.ownerId = 2;
+        heli.hasRekt = false;
+        Do("collide Heli(Clone) Ground 30", "frames 2");
+        Assert.True(heli.hasRekt);
+        Assert.Equal(debris, Count("ExplosionDebris(Clone)"));
+        Assert.Equal(1, Count("FireMediumBurnout(Clone)"));
     }
 
     [Fact]
@@ -148,6 +185,16 @@ public class VehicleTests : Play
         Assert.True(body.velocity.z > 0);
         Assert.Equal(0, plane.wheelRR.brakeTorque);
 
+        // Watched by a player whose cursor is free, the plane still follows the pilot's mouse.
+        bool locked = UnityEngine.Screen.lockCursor;
+        Get<GetInCar>("Plane(Clone)").isControlling = false;
+        UnityEngine.Screen.lockCursor = false;
+        PhotonView.Get(plane).RPC("ControllerRPC", PhotonTargets.All, 1f, 0f, 0f, -1f);
+        Do("frames 1");
+        Assert.True(body.angularVelocity.magnitude > 0);
+        Get<GetInCar>("Plane(Clone)").isControlling = true;
+        UnityEngine.Screen.lockCursor = locked;
+
         Do("frames 300");
         Assert.True(body.velocity.z > 80);
         float sinking = body.velocity.y;
@@ -161,6 +208,12 @@ public class VehicleTests : Play
         Assert.True(plane.isRekt);
         Assert.Equal(70, plane.health);
         Assert.NotNull(Find("ExplosionDebris(Clone)"));
+        CollideAtTwoPoints(plane, 10);
+        Assert.Equal(60, plane.health);
+        int debris = Count("ExplosionDebris(Clone)");
+        PhotonView.Get(plane).ownerId = 2;
+        Do("collide Plane(Clone) Ground 30");
+        Assert.Equal(debris, Count("ExplosionDebris(Clone)"));
     }
 
     [Fact]
