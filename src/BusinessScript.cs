@@ -84,6 +84,11 @@ public class BusinessScript : Photon.MonoBehaviour
 		doorScript = door.GetComponent<DoorScript>();
 	}
 
+	void OnDestroy()
+	{
+		EventManager.OnHourChanged -= OnHourChanged;
+	}
+
 	void OnHourChanged()
 	{
 		if(isMine)

@@ -235,14 +235,13 @@ public class ContainerScript : Photon.MonoBehaviour
 
 	public void AddStorage (int n) {
 
-		stored += n;
-		photonView.RPC("SetStorage", PhotonTargets.AllBuffered, new object[] {stored});
+		photonView.RPC("AddStorageRPC", PhotonTargets.AllBuffered, new object[] {n});
 
 	}
 
 	[RPC]
 	void AddStorageRPC (int n) {
-
+		stored += n;
 	}
 
 	[RPC]

@@ -37,7 +37,14 @@ public class EnableNPC : MonoBehaviour {
 		else
 		{
 			NPCScript.enabled = true;
-			NPCScript.GetComponent<NPC_CarDealer>().playerObj = GameManager.player; // set car dealer's player obj
+			if (npcType == NPCType.CarDealer)
+			{
+				NPCScript.GetComponent<NPC_CarDealer>().playerObj = GameManager.player; // set car dealer's player obj
+			}
+			if (npcType == NPCType.Dialogue)
+			{
+				NPCScript.GetComponent<NPC_Dialogue>().StartDialogue(); // start a dialogue
+			}
 			Debug.Log("playerObj is null, using GameManager.player");
 			
 			enabled = false; // turn off this script

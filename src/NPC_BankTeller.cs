@@ -63,8 +63,9 @@ public class NPC_BankTeller : MonoBehaviour
 		if (menu == 1)
 		{
 			// TryParse writes 0 when the text is not a number, so an empty field or letters show
-			// as 0.
+			// as 0; a negative amount shows as 0 too.
 			int.TryParse(GUILayout.TextField(amount.ToString()), out amount);
+			amount = Mathf.Max(amount, 0);
 
 			if (GUILayout.Button("Withdraw"))
 			{
@@ -94,6 +95,7 @@ public class NPC_BankTeller : MonoBehaviour
 		if (menu == 2)
 		{
 			int.TryParse(GUILayout.TextField(amount.ToString()), out amount);
+			amount = Mathf.Max(amount, 0);
 
 			if (GUILayout.Button("Deposit"))
 			{

@@ -132,7 +132,7 @@ public class NPC_CarDealer : Photon.MonoBehaviour
 			}
 
 			//the purchase button
-			if (GUILayout.Button("Purchase"))
+			if (GameManager.PurchaseButton("Purchase", -Mathf.FloorToInt(carPricesList[carListNum])))
 			{
 				ExitShop();
 				if (businessScript != null)

@@ -136,6 +136,11 @@ public class ShopTests : Play
         Do("click Withdraw all", "frames 2");
         Assert.Equal(11000, GameManager.cash);
         Assert.Equal(0, GameManager.bank);
+
+        // A negative amount moves no money either way.
+        Do("field 1 -20000", "click Withdraw", "click Back", "click Deposit", "field 1 -500", "click Deposit", "frames 2");
+        Assert.Equal(11000, GameManager.cash);
+        Assert.Equal(0, GameManager.bank);
     }
 
     [Fact]
@@ -154,7 +159,12 @@ public class ShopTests : Play
         Assert.Contains("Family car - $15,000", Screen);
         Do("click ->", "frames 2");
         Assert.Contains("Folks' Swaggin' Bunny - $22,000", Screen);
-        Do("click Purchase", "frames 2");
+        Do("click Purchase", "click Pocket ($22000)", "frames 2");
+        Assert.Contains("You don't have enough money to purchase this.", Screen);
+        Assert.Null(Find("FolksSwagginBunny(Clone)"));
+        GameManager.cash = 23000;
+        Do("click OK", "click Purchase", "click Pocket ($22000)", "frames 2");
+        Assert.Equal(1000, GameManager.cash);
         Assert.Equal(new Vector3(10, 0, 8), Find("FolksSwagginBunny(Clone)").transform.position);
         Assert.Equal(2200, Get<ContainerScript>("Car Lot Safe").stored);
         Assert.DoesNotContain("[Purchase]", Screen);
@@ -181,6 +191,14 @@ public class ShopTests : Play
         Do("click Close", "frames 2");
         Assert.DoesNotContain("Nice day for business", Screen);
         Assert.True(UnityEngine.Screen.lockCursor);
+
+        // Enabled with no player object, it falls back to the player and starts the dialogue again.
+        EnableNPC npc = Get<EnableNPC>("Old Man");
+        npc.playerObj = null;
+        npc.enabled = true;
+        Do("frames 2");
+        Assert.Contains("Nice day for business, isn't it?", Screen);
+        Assert.False(npc.enabled);
     }
 
     [Fact]
