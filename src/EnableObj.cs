@@ -7,7 +7,9 @@ public class EnableObj : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		enableObj[0].SetActive(enableBool[0]);
+		for (int i = 0; i < enableObj.Length; i++) {
+			enableObj[i].SetActive(enableBool[i]);
+		}
 	}
 
 	// Update is called once per frame

@@ -34,15 +34,16 @@ public class LerpToObj : MonoBehaviour {
 	void Update () {
 		if(lerpPosition) {
 			if(positionIsLocal) {
+				// Axes that are not selected keep the current position.
+				xPos = transform.localPosition.x; yPos = transform.localPosition.y; zPos = transform.localPosition.z;
 				// The lerp factor deltaTime*speed makes the motion roughly frame-rate independent.
 				// A factor of 1 or more snaps straight to the target.
 				if(lerpX) xPos = Mathf.Lerp(transform.localPosition.x, positionObject.transform.localPosition.x, Time.deltaTime*moveSpeed);
 				if(lerpY) yPos = Mathf.Lerp(transform.localPosition.y, positionObject.transform.localPosition.y, Time.deltaTime*moveSpeed);
 				if(lerpZ) zPos = Mathf.Lerp(transform.localPosition.z, positionObject.transform.localPosition.z, Time.deltaTime*moveSpeed);
-				// Axes that are not selected keep their last cached value, which starts at 0,
-				// instead of the current position.
 				transform.localPosition = new Vector3(xPos,yPos,zPos);
 			} else {
+				xPos = transform.position.x; yPos = transform.position.y; zPos = transform.position.z;
 				if(lerpX) xPos = Mathf.Lerp(transform.position.x, positionObject.transform.position.x, Time.deltaTime*moveSpeed);
 				if(lerpY) yPos = Mathf.Lerp(transform.position.y, positionObject.transform.position.y, Time.deltaTime*moveSpeed);
 				if(lerpZ) zPos = Mathf.Lerp(transform.position.z, positionObject.transform.position.z, Time.deltaTime*moveSpeed);
@@ -52,13 +53,15 @@ public class LerpToObj : MonoBehaviour {
 		
 		if(lerpRotation) {
 			if(rotationIsLocal) {
-				// In local mode the current local angle is blended toward the target's world
-				// angle.
-				if(lerpXRotation) xRot = Mathf.LerpAngle(transform.localEulerAngles.x, rotationObject.transform.eulerAngles.x, Time.deltaTime*rotateSpeed);
-				if(lerpYRotation) yRot = Mathf.LerpAngle(transform.localEulerAngles.y, rotationObject.transform.eulerAngles.y, Time.deltaTime*rotateSpeed);
-				if(lerpZRotation) zRot = Mathf.LerpAngle(transform.localEulerAngles.z, rotationObject.transform.eulerAngles.z, Time.deltaTime*rotateSpeed);
+				// In local mode the current local angle is blended toward the target's local
+				// angle; axes that are not selected keep the current angle.
+				xRot = transform.localEulerAngles.x; yRot = transform.localEulerAngles.y; zRot = transform.localEulerAngles.z;
+				if(lerpXRotation) xRot = Mathf.LerpAngle(transform.localEulerAngles.x, rotationObject.transform.localEulerAngles.x, Time.deltaTime*rotateSpeed);
+				if(lerpYRotation) yRot = Mathf.LerpAngle(transform.localEulerAngles.y, rotationObject.transform.localEulerAngles.y, Time.deltaTime*rotateSpeed);
+				if(lerpZRotation) zRot = Mathf.LerpAngle(transform.localEulerAngles.z, rotationObject.transform.localEulerAngles.z, Time.deltaTime*rotateSpeed);
 				transform.localEulerAngles = new Vector3(xRot,yRot,zRot);
 			} else {
+				xRot = transform.eulerAngles.x; yRot = transform.eulerAngles.y; zRot = transform.eulerAngles.z;
 				if(lerpXRotation) xRot = Mathf.LerpAngle(transform.eulerAngles.x, rotationObject.transform.eulerAngles.x, Time.deltaTime*rotateSpeed);
 				if(lerpYRotation) yRot = Mathf.LerpAngle(transform.eulerAngles.y, rotationObject.transform.eulerAngles.y, Time.deltaTime*rotateSpeed);
 				if(lerpZRotation) zRot = Mathf.LerpAngle(transform.eulerAngles.z, rotationObject.transform.eulerAngles.z, Time.deltaTime*rotateSpeed);

@@ -551,7 +551,7 @@ public class MenuScript : Photon.MonoBehaviour
                 GUILayout.Label("Time: " + DaylightCycle.time);
                 GUILayout.BeginHorizontal();
                 GUI.color = Color.white;
-                debugTimeSet = float.Parse(GUILayout.TextField(debugTimeSet.ToString()));
+                float.TryParse(GUILayout.TextField(debugTimeSet.ToString()), out debugTimeSet);
                 if (GUILayout.Button("Set time"))
                 {
                     DaylightCycle.time = debugTimeSet;
@@ -559,8 +559,8 @@ public class MenuScript : Photon.MonoBehaviour
                 GUILayout.EndHorizontal();
                 DaylightCycle.time = GUILayout.HorizontalSlider(DaylightCycle.time, -12f, 12f);
                 GUILayout.BeginHorizontal();
-                DaylightCycle.timeSpeedD = float.Parse(GUILayout.TextField(DaylightCycle.timeSpeedD.ToString()));
-                DaylightCycle.timeSpeedN = float.Parse(GUILayout.TextField(DaylightCycle.timeSpeedN.ToString()));
+                float.TryParse(GUILayout.TextField(DaylightCycle.timeSpeedD.ToString()), out DaylightCycle.timeSpeedD);
+                float.TryParse(GUILayout.TextField(DaylightCycle.timeSpeedN.ToString()), out DaylightCycle.timeSpeedN);
                 GUILayout.EndHorizontal();
 
                 GUILayout.BeginHorizontal();

@@ -4,6 +4,7 @@ public class ToHubButton : MonoBehaviour
 {
     public Texture2D ButtonTexture;
     private Rect ButtonRect;
+    static ToHubButton kept;
 	
 	void Start ()
     {
@@ -19,7 +20,14 @@ public class ToHubButton : MonoBehaviour
         int height = ButtonTexture.height + 4;
         ButtonRect = new Rect(Screen.width - width, Screen.height - height, width, height);
 
-        // Kept across scene loads so the button exists in every scene.
+        // Kept across scene loads so the button exists in every scene; the copy that loading
+        // its scene again makes goes.
+        if (kept != null)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        kept = this;
         DontDestroyOnLoad(gameObject);
 	}
     public void OnGUI()

@@ -31,12 +31,11 @@ public class VideoScript : MonoBehaviour
 
         if (makeTexture)
         {
-            // Index is capped at Length - 2, so at least two pictures are needed; with fewer it is
-            // negative.
-            renderer.material.mainTexture = pictures[Mathf.Min(Mathf.CeilToInt(counter), pictures.Length - 2)] as Texture;
+            // Index is capped at the last picture, so at least one picture is needed.
+            renderer.material.mainTexture = pictures[Mathf.Min(Mathf.CeilToInt(counter), pictures.Length - 1)] as Texture;
         }
 
-        // The end counts as reached at Length - 1, one past the last frame shown.
+        // The end counts as reached at Length - 1, once the last picture has been shown.
         if (counter >= pictures.Length - 1)
         {
             if (moveToNextRoom)

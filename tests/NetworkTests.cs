@@ -21,6 +21,10 @@ public class NetworkTests : Play
         Assert.Equal(1, PhotonNetwork.player.customProperties["score"]);
         Assert.Null(Find("Coin"));
 
+        // The copy that loading the scene again makes goes; one button stays.
+        Object.Instantiate(Find("Hub Button"));
+        Do("frames 2");
+        Assert.Single(System.Array.FindAll(Screen.Split('\n'), line => line.Contains("[To hub]")));
         Do("click To hub", "frames 2");
         Assert.False(PhotonNetwork.connected);
         Assert.False(PhotonNetwork.inRoom);

@@ -101,6 +101,18 @@ public class WorldTests : Play
         Transform flag = Find("Flag").transform;
         Assert.True(flag.position.y > 7f);
         Assert.InRange(flag.eulerAngles.y, 45f, 90f);
+
+        // Axes that are not lerped stay where they are.
+        LerpToObj lerp = Get<LerpToObj>("Drone");
+        lerp.lerpX = false;
+        lerp.lerpZ = false;
+        lerp.transform.position = new Vector3(3, 4, -3);
+        lerp.transform.eulerAngles = new Vector3(20, 0, 10);
+        Do("frames 1");
+        Assert.Equal(3, lerp.transform.position.x, 3);
+        Assert.Equal(-3, lerp.transform.position.z, 3);
+        Assert.Equal(20, lerp.transform.eulerAngles.x, 1);
+        Assert.Equal(10, lerp.transform.eulerAngles.z, 1);
     }
 
     [Fact]
