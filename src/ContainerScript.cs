@@ -88,18 +88,18 @@ public class ContainerScript : Photon.MonoBehaviour
 
 				GUILayout.Label(prefix + stored.ToString("n0") + suffix);
 
-				string am = string.Empty;
+				string amountText = string.Empty;
 				if (amount != 0) {
-					am = GUILayout.TextField(amount.ToString());
+					amountText = GUILayout.TextField(amount.ToString());
 				} else {
-					am = GUILayout.TextField(am);
+					amountText = GUILayout.TextField(amountText);
 				}
 
-				int putinto = 0;
-				if (int.TryParse(am, out putinto) && putinto >= 0) {
-					amount = putinto;
+				int typedAmount = 0;
+				if (int.TryParse(amountText, out typedAmount) && typedAmount >= 0) {
+					amount = typedAmount;
 				} else {
-					if (am == string.Empty) {
+					if (amountText == string.Empty) {
 						amount = 0;
 					}
 				}
@@ -107,57 +107,55 @@ public class ContainerScript : Photon.MonoBehaviour
 			
 				if (GUILayout.Button("Deposit")) {
 
-					int auto = amount;
-					int asset = GameManager.cash;
-					int auts = maxStored - stored;
+					int cash = GameManager.cash;
+					int space = maxStored - stored;
 
-					if (asset - auto >= 0 && stored + auto <= maxStored) {
-						AddStorage(auto);
-						GameManager.AddCash(-auto);
-					} else if (asset - auto >= 0 && stored + auto > maxStored) {
-						AddStorage(auts);
-						GameManager.AddCash(-auts);
-					} else if (asset - auto < 0 && stored + auto <= maxStored) {
-						AddStorage(asset);
-						GameManager.AddCash(-asset);
-					} else if (asset - auto < 0 && stored + auto > maxStored) {
+					if (cash - amount >= 0 && stored + amount <= maxStored) {
+						AddStorage(amount);
+						GameManager.AddCash(-amount);
+					} else if (cash - amount >= 0 && stored + amount > maxStored) {
+						AddStorage(space);
+						GameManager.AddCash(-space);
+					} else if (cash - amount < 0 && stored + amount <= maxStored) {
+						AddStorage(cash);
+						GameManager.AddCash(-cash);
+					} else if (cash - amount < 0 && stored + amount > maxStored) {
 
-						if (asset < auts) {
-							AddStorage(asset);
-							GameManager.AddCash(-asset);
+						if (cash < space) {
+							AddStorage(cash);
+							GameManager.AddCash(-cash);
 						}
-						if (asset > auts) {
-							AddStorage(auts);
-							GameManager.AddCash(-auts);
+						if (cash > space) {
+							AddStorage(space);
+							GameManager.AddCash(-space);
 						}
-						if (asset == auts) {
-							AddStorage(asset);
-							GameManager.AddCash(-asset);
+						if (cash == space) {
+							AddStorage(cash);
+							GameManager.AddCash(-cash);
 						}
 					}
 
 				}
 				if (GUILayout.Button("Withdraw")) {
 
-					int store = amount;
-					int setore = stored;
+					int all = stored;
 
-					if (stored - store >= 0) {
-						AddStorage(-store);
-						GameManager.AddCash(store);
+					if (stored - amount >= 0) {
+						AddStorage(-amount);
+						GameManager.AddCash(amount);
 					} else {
-						AddStorage(-setore);
-						GameManager.AddCash(setore);
+						AddStorage(-all);
+						GameManager.AddCash(all);
 					}
 
 				}
 
 				if (GUILayout.Button("Withdraw all")) {
 
-					int nint = stored;
+					int all = stored;
 
-					AddStorage(-nint);
-					GameManager.AddCash(nint);
+					AddStorage(-all);
+					GameManager.AddCash(all);
 
 				}
 

@@ -48,9 +48,9 @@ public class EarRapeScript : MonoBehaviour {
 		GameManager.earRing.pitch = Random.Range(10, 12) * 0.1f;
 		
 		hitPlayer = true;
-		Vector3 playerPos = Camera.main.WorldToViewportPoint(transform.position);
+		Vector3 viewportPos = Camera.main.WorldToViewportPoint(transform.position);
 
-		if (playerPos.x > 1f || playerPos.x < 0f || playerPos.y > 1f || playerPos.y < 0f)
+		if (viewportPos.x > 1f || viewportPos.x < 0f || viewportPos.y > 1f || viewportPos.y < 0f)
 		{
 			WhiteScreen.SetWhite(0.95f);
 			WhiteScreen.SetWhite(0f, 0.15f);

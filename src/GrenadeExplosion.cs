@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class GrenadeExplosion : MonoBehaviour
 {
-	#region stains
+	#region Editable
 	public float radius = 20.0F;
 	public float shakeRadMult = 5.0F;
 	public float damage = 400F;

@@ -86,23 +86,22 @@ public class InventoryScript : MonoBehaviour {
 	/// </summary>
 	public void ToggleSlot(int slot) {
 		string s = slots[slot,0];
-		string e = slots[slot,1];
-		GameObject i = GameManager.grabItem;
-		if(s == null && i == null) {
+		GameObject item = GameManager.grabItem;
+		if(s == null && item == null) {
 			Debug.Log("s is null and item is null");
 		}
 		
-		if(s != null && i == null) {
+		if(s != null && item == null) {
 			Debug.Log("s is not null and item is null");
 			TakeOutItem(slot);
 		}
 		
-		if(s == null && i != null) {
+		if(s == null && item != null) {
 			Debug.Log("s is null and item is not null");
 			PutAwayItem(slot);
 		}
 		
-		if(s != null && i != null) {
+		if(s != null && item != null) {
 			Debug.Log("s is not null and item is not null");
 			SwapItem(slot);
 		}

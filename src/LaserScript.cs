@@ -15,11 +15,11 @@ public class LaserScript : MonoBehaviour {
 	/// </summary>
 	void LateUpdate() {
 		if (on) {
-			RaycastHit Hit = new RaycastHit();
-			if (Physics.Raycast(pos.transform.position, pos.transform.forward, out Hit, 1500)) {
+			RaycastHit hit;
+			if (Physics.Raycast(pos.transform.position, pos.transform.forward, out hit, 1500)) {
 				laser.SetActive(true);
 
-				laser.transform.position = Hit.point;
+				laser.transform.position = hit.point;
 				// Turned with this object's rotation, not the hit surface, then tilted 90 degrees
 				// about X.
 				laser.transform.rotation = transform.rotation * Quaternion.Euler(90, 0, 0);

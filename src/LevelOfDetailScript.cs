@@ -47,10 +47,10 @@ public class LevelOfDetailScript : MonoBehaviour
 				{
 					if (tDist < distances[i])
 					{
-						foreach(MeshFilter meshes in meshFilters)
+						foreach(MeshFilter meshFilter in meshFilters)
 						{
 							// meshLODs needs at least as many entries as distances.
-							meshes.mesh = meshLODs[i];
+							meshFilter.mesh = meshLODs[i];
 						}
 						break;
 					}
@@ -113,8 +113,7 @@ public class LevelOfDetailScript : MonoBehaviour
 		foreach( float radius in distances ){
 			// Farther rings are drawn brighter red.
 			float colour = (radius / 5000)+0.4f;
-			Color partColour = new Color (colour, 0, 0);
-			Gizmos.color = partColour;
+			Gizmos.color = new Color (colour, 0, 0);
 			Gizmos.DrawWireSphere(this.transform.position, radius);
 		}
 	}

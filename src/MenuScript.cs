@@ -613,13 +613,13 @@ public class MenuScript : Photon.MonoBehaviour
                 {
                     spawnEntity = GUILayout.TextField(spawnEntity);
                     scrollVec2 = GUILayout.BeginScrollView(scrollVec2);
-                    string prefabFolder = Application.dataPath.ToString() + "/Resources/";
+                    string prefabFolder = Application.dataPath + "/Resources/";
 
                     DirectoryInfo d = new DirectoryInfo(prefabFolder);
 
-                    FileInfo[] Files = d.GetFiles("*.prefab", SearchOption.AllDirectories);
-                    GUILayout.Label(Application.dataPath.ToString());
-                    foreach (FileInfo file in Files)
+                    FileInfo[] files = d.GetFiles("*.prefab", SearchOption.AllDirectories);
+                    GUILayout.Label(Application.dataPath);
+                    foreach (FileInfo file in files)
                     {
                         string cleanFilename = file.ToString().Replace("\\", "/").Replace(prefabFolder, string.Empty);
 

@@ -224,11 +224,11 @@ public class PConsole : MonoBehaviour
 			{
 				if (commands[1] == "set")
 				{
-					float timeout;
+					float time;
 				
-					if (float.TryParse(commands[2], out timeout) == true)
+					if (float.TryParse(commands[2], out time) == true)
 					{
-						DaylightCycle.time = timeout;
+						DaylightCycle.time = time;
 						Log("Set time to " + DaylightCycle.time);
 
 						text = string.Empty;
