@@ -44,7 +44,7 @@ public class CameraScript : Photon.MonoBehaviour
 	void Start()
 	{
 		followObj = GameObject.Find("DefaultCameraPos");
-		gunPos = GameObject.Find("GunGoTo").gameObject;
+		gunPos = GameObject.Find("GunGoTo");
 		defaultPos = GameObject.Find("DefaultCameraPos");
 		gameCamera = GameObject.Find("Player Camera"); moveSpeed = playerCamMoveSpeed;
 		rotSpeed = playerCamRotSpeed;

@@ -318,8 +318,6 @@ public class CarController : Photon.MonoBehaviour
 				horn.volume = Mathf.Lerp (horn.volume, 0, 0.75f);
 			}
 
-			float enginePitchVelSet = -(Mathf.Abs (500 * zVel));
-
 			engine.pitch = Mathf.Min (Mathf.Abs (zVel) / maxSpeed [maxSpeedUpgrade], 1) + enginePitchMin;
 
             if (transform.eulerAngles.y < 45 || transform.eulerAngles.y >= 315)
@@ -511,12 +509,6 @@ public class CarController : Photon.MonoBehaviour
 		{
 			dWheelRL.transform.position = dWheelRLHit.point + upVel;
 		}
-
-        float loopZ = transform.localEulerAngles.z;
-        if (loopZ > 180)
-        {
-            loopZ -= 360;
-        }
 
         if (leftWheelsAreGrounded || rightWheelsAreGrounded)
         {

@@ -398,11 +398,7 @@ public class GameManager : Photon.MonoBehaviour {
 	/// Floors rather than rounds, so -0.5 becomes -1 and 0.9 becomes 0, which AddCash then rejects.
 	/// </summary>
 	public static bool AddCash(float amount) {
-		int a;
-		
-		a = Mathf.FloorToInt(amount);
-		
-		return AddCash(a);
+		return AddCash(Mathf.FloorToInt(amount));
 	}
 	/// <summary>
 	/// Negative amounts are spends. With credit, interest is applied to the signed amount, so a
@@ -422,11 +418,7 @@ public class GameManager : Photon.MonoBehaviour {
 		return true;
 	}
 	public static bool AddBank(float amount, bool credit) {
-		int a;
-		
-		a = Mathf.FloorToInt(amount);
-		
-		return AddBank(a, credit);
+		return AddBank(Mathf.FloorToInt(amount), credit);
 	}
 
 	/// <summary>
@@ -476,15 +468,13 @@ public class GameManager : Photon.MonoBehaviour {
 	}
 	public static GameObject SpawnItem(string dir) {
 		if (grabItem != null) grabItem.GetComponent<UseItem>().Drop();
-		GameObject o;
-		o = PhotonNetwork.Instantiate(dir, GameManager.playerCamera.transform.position, GameManager.playerCamera.transform.rotation, 0);
+		GameObject o = PhotonNetwork.Instantiate(dir, GameManager.playerCamera.transform.position, GameManager.playerCamera.transform.rotation, 0);
 		o.GetComponent<UseItem>().Grab();
 		return o;
 	}
 	public static GameObject SpawnItem(string dir, string id) {
 		if (grabItem != null) grabItem.GetComponent<UseItem>().Drop();
-		GameObject o;
-		o = PhotonNetwork.Instantiate(dir, GameManager.playerCamera.transform.position, GameManager.playerCamera.transform.rotation, 0);
+		GameObject o = PhotonNetwork.Instantiate(dir, GameManager.playerCamera.transform.position, GameManager.playerCamera.transform.rotation, 0);
 		o.GetComponent<UseItem>().Grab();
 		if (o.GetComponent<KeyScript>() != null) {
 			o.GetComponent<KeyScript>().id = id;
@@ -581,15 +571,13 @@ public class GameManager : Photon.MonoBehaviour {
 	}
 
 	public static void MakeSound(AudioClip clip, Vector3 pos) {
-		GameObject soundObject;
-		soundObject = (GameObject) Instantiate(Resources.Load("Effects/SoundEffect"));
+		GameObject soundObject = (GameObject) Instantiate(Resources.Load("Effects/SoundEffect"));
 		soundObject.transform.position = pos;
 		soundObject.GetComponent<AudioSource>().clip = clip;
 		soundObject.GetComponent<AudioSource>().Play();
 	}
 	public static void MakeSound(AudioClip clip, Vector3 pos, Transform parent, float pitchMin, float pitchMax) {
-		GameObject soundObject;
-		soundObject = (GameObject) Instantiate(Resources.Load("Effects/SoundEffect"));
+		GameObject soundObject = (GameObject) Instantiate(Resources.Load("Effects/SoundEffect"));
 		soundObject.transform.position = pos;
 		soundObject.GetComponent<AudioSource>().clip = clip;
 		// The pitch range is given in percent, e.g. 90 to 110 gives a pitch of 0.9 to 1.1.

@@ -258,11 +258,11 @@ public class GunScript : Photon.MonoBehaviour
 			{
 				if (aiming)
 				{
-					CameraScript.SetCameraSecondaryLerpRotationOffset(new Vector3(aimKick.x, aimKick.y, aimKick.z));
+					CameraScript.SetCameraSecondaryLerpRotationOffset(aimKick);
 				}
 				else
 				{
-					CameraScript.SetCameraSecondaryLerpRotationOffset(new Vector3(hipKick.x, hipKick.y, hipKick.z));
+					CameraScript.SetCameraSecondaryLerpRotationOffset(hipKick);
 				}
 			}
 			#endregion

@@ -96,10 +96,7 @@ public class GunStoreItem : MonoBehaviour
 
 	void Update()
 	{
-		bool showMenu;
-		showMenu = storeScript.isInStore;
-
-		if (showMenu)
+		if (storeScript.isInStore)
 		{
 			gunModel.transform.position = Vector3.Lerp(gunModel.transform.position, GameManager.itemGoTo.transform.position, Time.deltaTime * lerpSpeed);
 			// Turned 90 degrees about Y from the camera so the model is shown side-on.
@@ -114,9 +111,7 @@ public class GunStoreItem : MonoBehaviour
 
 	void OnGUI()
 	{
-		bool showMenu;
-		showMenu = storeScript.isInStore;
-		if (showMenu)
+		if (storeScript.isInStore)
 		{
 			// Skips drawing while another GUI holds control.
 			if (GameManager.OverrideGUI())

@@ -297,7 +297,7 @@ public class HelicopterController : Photon.MonoBehaviour {
 			if(pv.isMine) {
 				PhotonNetwork.Instantiate("Effects/Explosion", transform.position, Quaternion.identity, 0);
 				GameObject fire = PhotonNetwork.Instantiate("Effects/FireMediumBurnout", transform.localPosition, Quaternion.identity,0);
-				fire.gameObject.transform.parent = transform;
+				fire.transform.parent = transform;
 			}
 			hasRekt = true;
 			engine.enabled = false;

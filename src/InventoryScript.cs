@@ -117,9 +117,7 @@ public class InventoryScript : MonoBehaviour {
 	}
 	
 	public void TakeOutItem(int slot) {
-		string filepath = string.Empty;
-		
-		filepath = GetItemInfo(slots[slot,0], 2);
+		string filepath = GetItemInfo(slots[slot,0], 2);
 			string e = slots[slot,1];
 		if(filepath != string.Empty && filepath != null) {
 			GameManager.SpawnItem(filepath, e);
@@ -142,11 +140,9 @@ public class InventoryScript : MonoBehaviour {
 		}
 		PhotonNetwork.Destroy(GameManager.grabItem);
 		
-		string filepath = string.Empty;
-		
 		// The held item is stored before the old slot contents are spawned. The old contents are
 		// copied into s and e first because the slot is overwritten.
-		filepath = GetItemInfo(s, 2);
+		string filepath = GetItemInfo(s, 2);
 		
 		if(filepath != string.Empty) {
 			GameManager.SpawnItem(filepath, e);

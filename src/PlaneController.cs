@@ -308,7 +308,7 @@ public class PlaneController : MonoBehaviour
 			Instantiate(Resources.Load("Effects/Explosion"), transform.position, Quaternion.identity);
 			GameObject obj = (GameObject)Instantiate(Resources.Load("Effects/FireMediumBurnout"), transform.localPosition, Quaternion.identity);
 			// The fire is parented to the plane so it follows the wreck.
-			obj.gameObject.transform.parent = transform;
+			obj.transform.parent = transform;
 
 			hasRekt = true;
 			engine.enabled = false;
