@@ -53,12 +53,12 @@ public class ButtonScript : Photon.MonoBehaviour {
 	{
 		if(type == 0)
 		{
-			car = PhotonNetwork.Instantiate("Car", carSpawnPos.transform.position, Quaternion.Euler(0, 0, 0), 0);
+			car = PhotonNetwork.Instantiate("Car", carSpawnPos.transform.position, Quaternion.identity, 0);
 		}
 
 		if(type == 1)
 		{
-			heli = PhotonNetwork.Instantiate("Heli", heliSpawnPos.transform.position, Quaternion.Euler(0, 0, 0), 0);
+			heli = PhotonNetwork.Instantiate("Heli", heliSpawnPos.transform.position, Quaternion.identity, 0);
 		}
 	}
 }

@@ -67,8 +67,8 @@ public class CameraScript : Photon.MonoBehaviour
 		if(followObj == null)	
 		{
 			followObj = defaultPos;
-			SetCameraPositionOffset(new Vector3(0, 0, 0));
-			SetCameraRotationOffset(new Vector3(0, 0, 0));
+			SetCameraPositionOffset(Vector3.zero);
+			SetCameraRotationOffset(Vector3.zero);
 		}
 
 		if(doOffset)

@@ -176,7 +176,7 @@ public class HelicopterController : Photon.MonoBehaviour {
 				rigidbody.AddRelativeForce(0,currentSpeed*((float)bladesLeft/totalBlades),0);
 				rigidbody.AddRelativeTorque(mouseXAmount,currentTorque,mouseYAmount);
 				// Bleeds off spin a little each step so the craft settles when input stops.
-				rigidbody.angularVelocity = Vector3.MoveTowards(rigidbody.angularVelocity, new Vector3(0.0f,0.0f,0.0f), Time.deltaTime*0.6f);
+				rigidbody.angularVelocity = Vector3.MoveTowards(rigidbody.angularVelocity, Vector3.zero, Time.deltaTime*0.6f);
 				
 				// A lerp factor of 0.9 keeps the engine pitch close to 1 whatever the lift.
 				engine.pitch = Mathf.Lerp(currentSpeed/hoverSpeed,1,0.9f);

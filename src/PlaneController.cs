@@ -188,7 +188,7 @@ public class PlaneController : MonoBehaviour
 				{
 					GetComponent<Rigidbody>().AddRelativeTorque(-mouseYAmount, currentTorque, mouseXAmount);
 				}
-				GetComponent<Rigidbody>().angularVelocity = Vector3.MoveTowards(GetComponent<Rigidbody>().angularVelocity, new Vector3(0, 0, 0), Time.deltaTime * 0.6f);
+				GetComponent<Rigidbody>().angularVelocity = Vector3.MoveTowards(GetComponent<Rigidbody>().angularVelocity, Vector3.zero, Time.deltaTime * 0.6f);
 				// Velocity is pulled toward the nose direction with its speed kept, so agility
 				// sets how fast a sideways slide turns into forward flight.
 				GetComponent<Rigidbody>().velocity = Vector3.Lerp(GetComponent<Rigidbody>().velocity, transform.forward * GetComponent<Rigidbody>().velocity.magnitude, Time.deltaTime * agility);

@@ -15,7 +15,7 @@ public class UI_HealthbarScript : MonoBehaviour {
         rect.sizeDelta = new Vector2(GameManager.playerHealthLerp * 2f, 16f);
 
         // Health 60 gives width 120 and shifts left by 40, half the lost width.
-        transform.position = origin + new Vector2(-(100f - GameManager.playerHealthLerp),00f);
+        transform.position = origin + new Vector2(-(100f - GameManager.playerHealthLerp),0f);
 
 	}
 }
