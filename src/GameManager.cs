@@ -240,13 +240,13 @@ public class GameManager : Photon.MonoBehaviour {
 		}
 		if (Input.GetButtonDown("Pause")) {
 			Screen.lockCursor = false;
-			// Frame-based: with no modulo tracking of time, the 120-frame autosave interval
-			// shrinks or grows with frame rate, e.g. every 2 seconds at 60 fps.
 			MenuScript.menu = 0;
 		}
 		timePlayed += Time.deltaTime;
 		timePlayedSession += Time.deltaTime;
 
+		// Frame-based: with no modulo tracking of time, the 120-frame autosave interval
+		// shrinks or grows with frame rate, e.g. every 2 seconds at 60 fps.
 		if ((player != null) && Every(120)) {
 			Save(false);
 		}
